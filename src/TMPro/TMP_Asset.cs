@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using LuaInterface;
+using nk;
+using UnityEngineInternal;
+using UnityEngine.Events;
+using UnityEngine.Collections;
+using TMPro;
+
+
+
+
+namespace TMPro {
+    /// <summary>
+    /// Shared base data for TextMeshPro assets: their own hash plus the material and that
+    /// material's hash.
+    /// </summary>
+    [System.Serializable]
+    public class TMP_Asset : UnityEngine.ScriptableObject {
+        public int hashCode;
+
+        public UnityEngine.Material material;
+
+        public int materialHashCode;
+    }
+}
