@@ -5,8 +5,16 @@ public class ProfilerHelper
 {
     public static void PrintQDPROFILERStatus()
     {
+#if QD_PROFILER
+        UIHelper.log( "QD_PROFILER is open." );
+#else
         UIHelper.log( "QD_PROFILER is closed." );
+#endif
+#if ENABLE_PROFILER
+        UIHelper.log( "ENABLE_PROFILER is open." );
+#else
         UIHelper.log( "ENABLE_PROFILER is closed." );
+#endif
     }
 
     /// <summary>
@@ -16,6 +24,7 @@ public class ProfilerHelper
     [Conditional( "ENABLE_PROFILER" )]
     public static void BeginSample( string name )
     {
+        BeginSampleInternal( name );
     }
 
     /// <summary>
@@ -26,22 +35,26 @@ public class ProfilerHelper
     [Conditional( "UNITY_EDITOR" )]
     private static void BeginSampleInternal( string name )
     {
+        Profiler.BeginSample( name );
     }
 
     [Conditional( "ENABLE_PROFILER" )]
     public static void EndSample()
     {
+        EndSampleInternal();
     }
 
     [Conditional( "QD_PROFILER" )]
     [Conditional( "UNITY_EDITOR" )]
     private static void EndSampleInternal()
     {
+        Profiler.EndSample();
     }
 
     [Conditional( "ENABLE_PROFILER" )]
     public static void UIBeginSample( string content, string name = "" )
     {
+        UIBeginSampleInternal( content, name );
     }
 
     [Conditional( "UNITY_EDITOR" )]
@@ -50,12 +63,14 @@ public class ProfilerHelper
     {
         if ( UIHelper.openUIProfiler )
         {
+            Profiler.BeginSample( string.IsNullOrEmpty( name ) ? content : content + ":" + name );
         }
     }
 
     [Conditional( "ENABLE_PROFILER" )]
     public static void UIEndSample()
     {
+        UIEndSampleInternal();
     }
 
     [Conditional( "UNITY_EDITOR" )]
@@ -64,12 +79,14 @@ public class ProfilerHelper
     {
         if ( UIHelper.openUIProfiler )
         {
+            Profiler.EndSample();
         }
     }
 
     [Conditional( "ENABLE_PROFILER" )]
     public static void SetLuaProfiler()
     {
+        SetLuaProfilerInternal();
     }
 
     [Conditional( "QD_PROFILER" )]

@@ -80,9 +80,9 @@ public class QAndroidKeyboard
         }
         set
         {
-            // Only closing the engine keyboard is forwarded. Setting true, or any set on the
-            // native path, does nothing.
-            if ( mkeyboardtype == 0 && mKeyboard != null && value == false )
+            // Only closing the engine keyboard (any keyboardtype but 1) is forwarded. Setting
+            // true, or any set on the native path, does nothing.
+            if ( mkeyboardtype != 1 && mKeyboard != null && value == false )
             {                
                 mKeyboard.active = value;
             }

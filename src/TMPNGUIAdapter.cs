@@ -257,10 +257,9 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     public void UpdateRenderQueue(bool rebind)
     {
         var rs = transform.GetComponentsInChildren<Renderer>(true);
+        renderList.Clear();
         for(int i = 0, imax = rs.Length; i < imax; ++i)
         {
-            // Renderers are appended on each call, so one renderer can appear in the list more
-            // than once.
             renderList.Add(rs[i]);
         }
         var trans = transform.GetComponentsInChildren<Transform>(true);
@@ -355,13 +354,17 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     }
 
     /// <summary>
-    /// The getter reads the style from outline width only, so Shadow is never reported back. It can
-    /// also differ from _effectStyle, which the setter compares against.
+    /// The getter reports Shadow while it is the style set last; otherwise it reads the style from
+    /// the outline width, so it can differ from _effectStyle, which the setter compares against.
     /// </summary>
     public UILabel.Effect effectStyle
     {
         get
         {
+            if(UILabel.Effect.Shadow == _effectStyle)
+            {
+                return UILabel.Effect.Shadow;
+            }
             if(Mathf.Abs(textMeshPro.outlineWidth - 0.4f) < 0.0001f)
             {
                 return UILabel.Effect.Outline8;
@@ -416,8 +419,6 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                 return;
             }
             _effectColor = value;
-            // Goes through the effectStyle getter, which never returns Shadow, so a new colour
-            // reaches the underlay only if the outline width also matches.
             switch(effectStyle)
             {
                 case UILabel.Effect.None:
@@ -761,12 +762,12 @@ public class TMPNGUIAdapter : UIWidget, IInputable
         }
     }
     /// <summary>
-    /// Returns an empty string when rich text is off or no layout exists. Otherwise it copies up to
-    /// characterCount entries whose element type is Character.
+    /// Returns an empty string when no layout exists. Otherwise it copies up to characterCount
+    /// entries whose element type is Character.
     /// </summary>
     static string GetProcessedText(TMPro.TextMeshPro textMeshPro)
     {
-        if(null == textMeshPro || !textMeshPro.richText || null == textMeshPro.textInfo.characterInfo || textMeshPro.textInfo.characterInfo.Length <= 0)
+        if(null == textMeshPro || null == textMeshPro.textInfo.characterInfo || textMeshPro.textInfo.characterInfo.Length <= 0)
         {
             return string.Empty;
         }
@@ -864,7 +865,7 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             int loopStart = (fl + direction * (firstCharacterInLine - lastCharacterInLine)) / 2;
             int loopEnd = fl - loopStart;
             bool hasVisibleCharacters = false;
-            for(int j = loopStart; j <= loopEnd; j += direction)
+            for(int j = loopStart; (loopEnd - j) * direction >= 0; j += direction)
             {
                 var vc = tmpro.textInfo.characterInfo[j].isVisible;
                 var chr = tmpro.textInfo.characterInfo[j].character;
@@ -885,18 +886,16 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                     float pivotY = maxPivotY - i * lineHeightHalf * 2;
                     if(hasVisibleCharacters)
                     {
-                        // The stored character index is used as the vertex slot here, and it
-                        // matches the slot only when no character earlier in the text was skipped.
-                        int lastIndice = newIndice.buffer[newIndice.size - 1];
+                        // Placed beside the stop added last.
                         if(NGUIText.Alignment.Left == currentAlign)
                         {
-                            var charInfo = newVert[lastIndice * 2 + 1];
+                            var charInfo = newVert[newVert.size - 1];
                             newVert.Add(charInfo.x, pivotY);
                             newVert.Add(charInfo.x + spaceWidth, pivotY);
                         }
                         else if(NGUIText.Alignment.Right == currentAlign)
                         {
-                            var charInfo = newVert[lastIndice * 2];
+                            var charInfo = newVert[newVert.size - 2];
                             newVert.Add(charInfo.x - spaceWidth, pivotY);
                             newVert.Add(charInfo.x, pivotY);
                         }
@@ -932,9 +931,7 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             {
                 return 0;
             }
-            // The point is converted as a direction, not a position, so the transform's
-            // translation is not taken into account.
-            Vector3 localPos = transform.InverseTransformVector(worldPos);
+            Vector3 localPos = transform.InverseTransformPoint(worldPos);
             float nearestDeltaX = float.MaxValue;
             float closestDeltaY = float.MaxValue;
             PrintApproximateCharacterPositions(textMeshPro, out _tempColliderVerts, out _tempColliderIds);
@@ -947,8 +944,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                     continue;
                 }
 
-                float deltaX_Left = Mathf.Abs(worldPos.x - _tempColliderVerts[k * 2].x);
-                float deltaX_Right = Mathf.Abs(worldPos.x - _tempColliderVerts[k * 2 + 1].x);
+                float deltaX_Left = Mathf.Abs(localPos.x - _tempColliderVerts[k * 2].x);
+                float deltaX_Right = Mathf.Abs(localPos.x - _tempColliderVerts[k * 2 + 1].x);
 
                 float deltaX = Mathf.Min(deltaX_Left, deltaX_Right);
 
@@ -1005,18 +1002,13 @@ public class TMPNGUIAdapter : UIWidget, IInputable
 
         Vector2 uv = new Vector2(0.5f, 0.5f);
         float lineHeight = (localCorners[1].y - localCorners[0].y) / textMeshPro.textInfo.lineCount;
-        float charSize = textMeshPro.textInfo.characterCount;
-        float top = localCorners[1].y - textMeshPro.textInfo.characterInfo[endTemp].lineNumber * lineHeight;
-        float bottom = top + lineHeight;
+        // A caret after the last character stands on that character's line.
+        int lineCharacter = Mathf.Min(endTemp, textMeshPro.textInfo.characterCount - 1);
+        float top = localCorners[1].y - textMeshPro.textInfo.characterInfo[lineCharacter].lineNumber * lineHeight;
+        float bottom = top - lineHeight;
         if(null != caret)
         {
-            int caretIndex = endTemp * 2;
-            // A caret after the last character uses the right edge of the final character, e.g.
-            // with 5 characters, slot 2*4+1=9.
-            if(endTemp == charSize)
-            {
-                caretIndex = 2 * (endTemp - 1) + 1;
-            }
+            int caretIndex = StopSlot(endTemp);
             float left = _tempColliderVerts.buffer[caretIndex].x - 1;
             float right = left + 2;
             caret.verts.Add(left, top);
@@ -1034,16 +1026,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
         }
         if(null != highlight)
         {
-            int leftIndex = start * 2;
-            int rightIndex = end * 2;
-            if(start == charSize)
-            {
-                leftIndex = 2 * (start - 1) + 1;
-            }
-            if(end == charSize)
-            {
-                rightIndex = 2 * (end - 1) + 1;
-            }
+            int leftIndex = StopSlot(start);
+            int rightIndex = StopSlot(end);
             float left = _tempColliderVerts.buffer[leftIndex].x - 1;
             float right = _tempColliderVerts.buffer[rightIndex].x + 1;
             highlight.verts.Add(left, top);
@@ -1060,6 +1044,21 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             highlight.cols.Add(highlightColor);
         }
     }
+    /// <summary>
+    /// The slot of the left edge of the character's stop. A character with no stop, such as a line
+    /// break or the end of the text, takes the right edge of the one before it.
+    /// </summary>
+    int StopSlot(int characterIndex)
+    {
+        for(int k = 0; k < _tempColliderIds.size; ++k)
+        {
+            if(_tempColliderIds[k] == characterIndex)
+            {
+                return k * 2;
+            }
+        }
+        return characterIndex > 0 ? StopSlot(characterIndex - 1) + 1 : 0;
+    }
     [DoNotToLua]
     public int GetCharacterIndex(int currentIndex, KeyCode key)
     {
@@ -1068,8 +1067,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     [DoNotToLua]
     public bool GlyphAvailable(char ch)
     {
-        // Any dynamic font passes; for a static font the check looks up '*' rather than ch.
-        return textMeshPro.isUsingDynamicFont ? true : (null != textMeshPro && null != textMeshPro.font && textMeshPro.font.characterDictionary.ContainsKey((int)'*'));
+        // Any dynamic font passes.
+        return textMeshPro.isUsingDynamicFont ? true : (null != textMeshPro && null != textMeshPro.font && textMeshPro.font.characterDictionary.ContainsKey((int)ch));
     }
     [System.NonSerialized]
     private bool isShareMaterial;

@@ -1,11 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using LuaInterface;
 using nk;
-using UnityEngineInternal;
-using UnityEngine.Events;
-using UnityEngine.Collections;
 using TMPro;
 
 
