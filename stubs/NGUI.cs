@@ -76,7 +76,7 @@ public class UIRect : MonoBehaviour
 {
     public enum AnchorType { None, Unified, Advanced }
 
-    public enum AnchorUpdate { OnEnable, OnUpdate, OnStart }
+    public enum AnchorUpdate { OnEnable, OnUpdate }
 
     public AnchorType anchorType;
     public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
