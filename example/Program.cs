@@ -113,7 +113,7 @@ static class Program
             keyboard.active, keyboard.done, keyboard.akeyboardheight, QKeyboard.Open(0, 0, 100, 20, "", "", 0, 0, 0) == keyboard);
 
         // Job 1: the prefab transform record through protobuf-net.
-        var record = new PrefabTransformInfoProto { hashkey = labelText.GetHashCode(), name = labelText, px = 40, py = 20, rw = 1, sx = 1, sy = 1, sz = 1 };
+        var record = new PrefabTransformInfoProto { hashkey = 1024, name = labelText, px = 40, py = 20, rw = 1, sx = 1, sy = 1, sz = 1 };
         var stream = new MemoryStream();
         Serializer.Serialize(stream, record);
         stream.Position = 0;
