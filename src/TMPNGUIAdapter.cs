@@ -296,9 +296,9 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                             {
                                 continue;
                             }
-                            // sharedMaterial is changed, so every object using the same material
-                            // gets this queue.
-                            renderList[i].sharedMaterial.renderQueue = rq;
+                            // Each renderer takes its own copy of the material, so labels that
+                            // share a font material keep their own queues.
+                            renderList[i].material.renderQueue = rq;
                         }
                     }
                 };
@@ -710,7 +710,7 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     {
         get
         {
-            // NGUI size is the TextMeshPro size divided by 10 with integer division, e.g. 305
+            // NGUI size is the TextMeshPro size divided by 10 with integer division, e.g. 30.5
             // becomes 31 after rounding up, then 3.
             return Mathf.CeilToInt((float)textMeshPro.fontSize) / TMP_TO_NGUI_FONTSIZE_RATIO;
         }
@@ -831,8 +831,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     BetterList<int> _tempColliderIds;
     /// <summary>
     /// Builds two points per caret stop, the left and right edges of each visible character at its
-    /// mid-height. Spaces get a stop of about half the font size wide, placed after the previous
-    /// stop or at the line edge; this spacing applies only to Left and Right alignment.
+    /// mid-height. Under Left and Right alignment, spaces get a stop of about half the font size
+    /// wide, placed after the previous stop or at the line edge; otherwise they get none.
     /// </summary>
     void PrintApproximateCharacterPositions(TMPro.TextMeshPro tmpro, out BetterListVector3 verts, out BetterList<int> indices)
     {
@@ -881,7 +881,7 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                     newIndice.Add(j);
                     hasVisibleCharacters = true;
                 }
-                else if(' ' == chr)
+                else if(' ' == chr && (NGUIText.Alignment.Left == currentAlign || NGUIText.Alignment.Right == currentAlign))
                 {
                     float pivotY = maxPivotY - i * lineHeightHalf * 2;
                     if(hasVisibleCharacters)
@@ -985,9 +985,9 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             highlight.Clear();
         }
         bool hasFont = textMeshPro.isUsingDynamicFont ? null != textMeshPro.dynamicFont : null != textMeshPro.font;
-        // Needs the stop table built by an earlier GetCharacterIndexAtPosition call; without it
-        // nothing is drawn.
-        if(!hasFont || null == _tempColliderVerts || null == _tempColliderIds)
+        // Needs text and the stop table built by an earlier GetCharacterIndexAtPosition call;
+        // without them nothing is drawn.
+        if(!hasFont || null == _tempColliderVerts || null == _tempColliderIds || textMeshPro.textInfo.characterCount <= 0)
         {
             return;
         }

@@ -184,6 +184,17 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial;
+        private Material mOwnMaterial;
+
+        /// <summary>This renderer's own copy of its shared material, made on first use as the engine does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (sharedMaterial != mOwnMaterial) sharedMaterial = mOwnMaterial = new Material(sharedMaterial);
+                return mOwnMaterial;
+            }
+        }
     }
 
     public class MeshRenderer : Renderer
@@ -193,6 +204,14 @@ namespace UnityEngine
     public class Material : Object
     {
         public int renderQueue;
+
+        public Material() { }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            renderQueue = source.renderQueue;
+        }
     }
 
     public class ScriptableObject : Object

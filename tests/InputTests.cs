@@ -45,6 +45,10 @@ public class InputTests
         // In the label's own space 'b' spans x -7.5 to 7.5, and the line's middle is y 0.
         Assert.Equal(2, IndexAt(label, 5, 0));
         Assert.Equal(1, IndexAt(label, -5, 0));
+        // Centred, spaces get no stop: e spans 52.5 to 67.5.
+        label.alignment = NGUIText.Alignment.Center;
+        label.text = "a b c d e";
+        Assert.Equal(9, IndexAt(label, 63, 0));
         label.text = "";
         Assert.Equal(0, IndexAt(label, 5, 0));
         label.text = "abc";
@@ -60,6 +64,9 @@ public class InputTests
         var highlight = new UIGeometry();
         ((IInputable)label).PrintOverlay(0, 2, null, highlight, Color.white, Color.white);
         Assert.Equal((-23.5f, 8.5f), (highlight.verts[0].x, highlight.verts[2].x));
+        // "ab c": the space's stop is 0 to 15, left of c's.
+        label.text = "ab c";
+        Assert.Equal(2, IndexAt(label, 5, 0));
     }
 
     [Fact]
@@ -85,6 +92,9 @@ public class InputTests
         Assert.Equal(new[] { new Vector3(14, 15), new Vector3(14, -15), new Vector3(16, -15), new Vector3(16, 15) }, caret.verts.buffer[..4]);
         Assert.Equal(new[] { new Vector3(-16, 15), new Vector3(-16, -15), new Vector3(16, -15), new Vector3(16, 15) }, highlight.verts.buffer[..4]);
         Assert.Equal((byte)128, highlight.cols[0].a);
+        label.text = "";
+        ((IInputable)label).PrintOverlay(0, 0, caret, highlight, Color.white, Color.white);
+        Assert.Equal((0, 0), (caret.verts.size, highlight.verts.size));
     }
 
     [Fact]
