@@ -1,12 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
-using UnityEngine;
-using nk;
-using TMPro;
-
-
-
-
 namespace TMPro {
     /// <summary>
     /// Shared base data for TextMeshPro assets: their own hash plus the material and that

@@ -1,12 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
-using UnityEngine;
-using nk;
-using TMPro;
-
-
-
-
 namespace TMPro {
     /// <summary>
     /// Per-corner text colours. The parameterless constructor fills all four corners with white so
