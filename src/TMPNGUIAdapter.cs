@@ -628,9 +628,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
         {
             // Vertical placement is dropped, so every TextMeshPro option collapses to one of four
             // horizontal alignments; any other option reads as Automatic.
-            var tmpTA = textMeshPro.alignment;
             var nA = NGUIText.Alignment.Automatic;
-            switch(tmpTA)
+            switch(textMeshPro.alignment)
             {
                 case TMPro.TextAlignmentOptions.TopLeft:
                 case TMPro.TextAlignmentOptions.Left:
@@ -712,12 +711,12 @@ public class TMPNGUIAdapter : UIWidget, IInputable
         {
             // NGUI size is the TextMeshPro size divided by 10 with integer division, e.g. 30.5
             // becomes 31 after rounding up, then 3.
-            return Mathf.CeilToInt((float)textMeshPro.fontSize) / TMP_TO_NGUI_FONTSIZE_RATIO;
+            return Mathf.CeilToInt(textMeshPro.fontSize) / TMP_TO_NGUI_FONTSIZE_RATIO;
         }
         set
         {
             int actualFontSize = value * TMP_TO_NGUI_FONTSIZE_RATIO;
-            if(Mathf.CeilToInt((float)textMeshPro.fontSize) == actualFontSize)
+            if(Mathf.CeilToInt(textMeshPro.fontSize) == actualFontSize)
             {
                 return;
             }
@@ -875,9 +874,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                     float left = tmpro.textInfo.characterInfo[j].vertex_BL.position.x;
                     float top = tmpro.textInfo.characterInfo[j].vertex_BL.position.y + halfHeight;
                     float right = tmpro.textInfo.characterInfo[j].vertex_TR.position.x;
-                    float bottom = top;
                     newVert.Add(left, top);
-                    newVert.Add(right, bottom);
+                    newVert.Add(right, top);
                     newIndice.Add(j);
                     hasVisibleCharacters = true;
                 }
@@ -1068,7 +1066,7 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     public bool GlyphAvailable(char ch)
     {
         // Any dynamic font passes.
-        return textMeshPro.isUsingDynamicFont ? true : (null != textMeshPro && null != textMeshPro.font && textMeshPro.font.characterDictionary.ContainsKey((int)ch));
+        return textMeshPro.isUsingDynamicFont ? true : (null != textMeshPro && null != textMeshPro.font && textMeshPro.font.characterDictionary.ContainsKey(ch));
     }
     [System.NonSerialized]
     private bool isShareMaterial;
