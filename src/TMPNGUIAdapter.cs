@@ -116,8 +116,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     /// <summary>
     /// int.MinValue ensures the first Update always pushes the NGUI size to the container.
     /// </summary>
-    private int lastVGWidth = int.MinValue;
-    private int lastVGHeight = int.MinValue;
+    private int lastWidgetWidth = int.MinValue;
+    private int lastWidgetHeight = int.MinValue;
     private int lastRenderQueue = -1;
     void Update()
     {
@@ -128,16 +128,16 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             float w = textContainer.width;
             float h = textContainer.height;
             bool changed = false;
-            if(mWidth != lastVGWidth)
+            if(mWidth != lastWidgetWidth)
             {
                 w = mWidth;
-                lastVGWidth = mWidth;
+                lastWidgetWidth = mWidth;
                 changed = true;
             }
-            if(mHeight != lastVGHeight)
+            if(mHeight != lastWidgetHeight)
             {
                 h = height;
-                lastVGHeight = mHeight;
+                lastWidgetHeight = mHeight;
                 changed = true;
             }
             if(changed)
@@ -321,9 +321,9 @@ public class TMPNGUIAdapter : UIWidget, IInputable
     /// Advanced or Unified anchors that update every frame would fight a self-resizing label, so
     /// resize modes fall back to ShrinkContent.
     /// </summary>
-    public void OnAnchorTypeChanged(UIRect.AnchorType @in)
+    public void OnAnchorTypeChanged(UIRect.AnchorType newAnchorType)
     {
-        switch(@in)
+        switch(newAnchorType)
         {
             case UIRect.AnchorType.Unified:
             case UIRect.AnchorType.Advanced:
@@ -335,9 +335,9 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                 break;
         }
     }
-    public void OnUpdateAnchorsChanged(UIRect.AnchorUpdate @in)
+    public void OnUpdateAnchorsChanged(UIRect.AnchorUpdate newUpdateAnchors)
     {
-        switch(@in)
+        switch(newUpdateAnchors)
         {
             case UIRect.AnchorUpdate.OnEnable:
                 break;
@@ -858,17 +858,17 @@ public class TMPNGUIAdapter : UIWidget, IInputable
         {
             int firstCharacterInLine = tmpro.textInfo.lineInfo[i].firstCharacterIndex;
             int lastCharacterInLine = tmpro.textInfo.lineInfo[i].lastCharacterIndex;
-            int fl = firstCharacterInLine + lastCharacterInLine;
+            int firstPlusLast = firstCharacterInLine + lastCharacterInLine;
             // Both directions use the same loop with swapped ends: direction 1 runs first to last,
             // direction -1 runs last to first.
-            int loopStart = (fl + direction * (firstCharacterInLine - lastCharacterInLine)) / 2;
-            int loopEnd = fl - loopStart;
+            int loopStart = (firstPlusLast + direction * (firstCharacterInLine - lastCharacterInLine)) / 2;
+            int loopEnd = firstPlusLast - loopStart;
             bool hasVisibleCharacters = false;
             for(int j = loopStart; (loopEnd - j) * direction >= 0; j += direction)
             {
-                var vc = tmpro.textInfo.characterInfo[j].isVisible;
+                var isVisible = tmpro.textInfo.characterInfo[j].isVisible;
                 var chr = tmpro.textInfo.characterInfo[j].character;
-                if(vc)
+                if(isVisible)
                 {
                     float halfHeight = (tmpro.textInfo.characterInfo[j].vertex_TR.position.y - tmpro.textInfo.characterInfo[j].vertex_BL.position.y) / 2;
                     float left = tmpro.textInfo.characterInfo[j].vertex_BL.position.x;
@@ -887,15 +887,15 @@ public class TMPNGUIAdapter : UIWidget, IInputable
                         // Placed beside the stop added last.
                         if(NGUIText.Alignment.Left == currentAlign)
                         {
-                            var charInfo = newVert[newVert.size - 1];
-                            newVert.Add(charInfo.x, pivotY);
-                            newVert.Add(charInfo.x + spaceWidth, pivotY);
+                            var edge = newVert[newVert.size - 1];
+                            newVert.Add(edge.x, pivotY);
+                            newVert.Add(edge.x + spaceWidth, pivotY);
                         }
                         else if(NGUIText.Alignment.Right == currentAlign)
                         {
-                            var charInfo = newVert[newVert.size - 2];
-                            newVert.Add(charInfo.x - spaceWidth, pivotY);
-                            newVert.Add(charInfo.x, pivotY);
+                            var edge = newVert[newVert.size - 2];
+                            newVert.Add(edge.x - spaceWidth, pivotY);
+                            newVert.Add(edge.x, pivotY);
                         }
                     }
                     else
@@ -933,8 +933,8 @@ public class TMPNGUIAdapter : UIWidget, IInputable
             float nearestDeltaX = float.MaxValue;
             float closestDeltaY = float.MaxValue;
             PrintApproximateCharacterPositions(textMeshPro, out _tempColliderVerts, out _tempColliderIds);
-            int lineIndiceSize = _tempColliderIds.size;
-            for(int k = 0; k < lineIndiceSize; ++k)
+            int stopCount = _tempColliderIds.size;
+            for(int k = 0; k < stopCount; ++k)
             {
                 float deltaY = Mathf.Abs(localPos.y - _tempColliderVerts[k * 2].y);
                 if(deltaY > closestDeltaY)
